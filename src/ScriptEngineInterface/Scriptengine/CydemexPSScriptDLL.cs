@@ -1,0 +1,13 @@
+using System;
+
+namespace ScriptEngineInterface.Scriptengine
+{
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]
+    public class CydemexPSScriptDLL : System.Attribute
+    {
+        public CydemexPSScriptDLL()
+        {
+        }
+    }
+
+}
