@@ -47,22 +47,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler ItemStarted {
 			add {
-				ReportableEventHandler handler2 = mItemStarted;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mItemStarted;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemStarted, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemStarted, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mItemStarted;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mItemStarted;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemStarted, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemStarted, updated, expected);
+				} while (current != expected);
 			}
 		}
 
@@ -72,22 +72,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler ItemFinished {
 			add {
-				ReportableEventHandler handler2 = mItemFinished;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mItemFinished;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemFinished, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemFinished, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mItemFinished;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mItemFinished;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemFinished, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mItemFinished, updated, expected);
+				} while (current != expected);
 			}
 		}
 
@@ -97,22 +97,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler Debug {
 			add {
-				ReportableEventHandler handler2 = mDebug;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mDebug;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mDebug, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mDebug, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mDebug;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mDebug;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mDebug, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mDebug, updated, expected);
+				} while (current != expected);
 			}
 		}
 
@@ -123,22 +123,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler Info {
 			add {
-				ReportableEventHandler handler2 = mInfo;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mInfo;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mInfo, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mInfo, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mInfo;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mInfo;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mInfo, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mInfo, updated, expected);
+				} while (current != expected);
 			}
 		}
 
@@ -149,22 +149,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler Warn {
 			add {
-				ReportableEventHandler handler2 = mWarning;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mWarning;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mWarning, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mWarning, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mWarning;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mWarning;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mWarning, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mWarning, updated, expected);
+				} while (current != expected);
 			}
 		}
 
@@ -176,22 +176,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler Error {
 			add {
-				ReportableEventHandler handler2 = mError;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mError;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mError, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mError, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mError;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mError;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mError, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mError, updated, expected);
+				} while (current != expected);
 			}
 		}
 
@@ -201,22 +201,22 @@ namespace ScriptEngineInterface
 		/// </summary>
 		public virtual event ReportableEventHandler ProgressUpdate {
 			add {
-				ReportableEventHandler handler2 = mProgressEvent;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mProgressEvent;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Combine(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mProgressEvent, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mProgressEvent, updated, expected);
+				} while (current != expected);
 			}
 			remove {
-				ReportableEventHandler handler2 = mProgressEvent;
-				ReportableEventHandler handler3;
+				ReportableEventHandler current = mProgressEvent;
+				ReportableEventHandler expected;
 				do {
-					handler3 = handler2;
-					ReportableEventHandler handler4 = (ReportableEventHandler)System.Delegate.Remove(handler3, value);
-					handler2 = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mProgressEvent, handler4, handler3);
-				} while (handler2 != handler3);
+					expected = current;
+					ReportableEventHandler updated = (ReportableEventHandler)System.Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<ReportableEventHandler>(ref mProgressEvent, updated, expected);
+				} while (current != expected);
 			}
 		}
 
